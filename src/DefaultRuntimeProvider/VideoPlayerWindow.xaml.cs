@@ -91,13 +91,38 @@ namespace Welbetor.IA.iPCS.Platform.View.Graphic.FunctionLink.DefaultRuntimeProv
             {
                 int? CurrentIteration = this.myMediaElement.Clock.CurrentIteration;
                 double? CurrentProgress = this.myMediaElement.Clock.CurrentProgress;
-                if (CurrentIteration.Value == Repeat.Count && CurrentProgress.Value == 1
+                if (CurrentIteration == Repeat.Count && CurrentProgress == 1
                     && this.myMediaElement.Clock.CurrentState != ClockState.Active)
                 {
                     this.Close();
                 }
             }
 
+        }
+
+        void OnPlayClick(object sender, RoutedEventArgs e)
+        {
+            this.mediaStoryboard.Begin(this.myMediaElement, true);
+        }
+
+        void OnPauseClick(object sender, RoutedEventArgs e)
+        {
+            this.mediaStoryboard.Pause(this.myMediaElement);
+        }
+
+        void OnResumeClick(object sender, RoutedEventArgs e)
+        {
+            this.mediaStoryboard.Resume(this.myMediaElement);
+        }
+
+        void OnStopClick(object sender, RoutedEventArgs e)
+        {
+            this.mediaStoryboard.Stop(this.myMediaElement);
+        }
+
+        void OnExitClick(object sender, RoutedEventArgs e)
+        {
+            this.Close();
         }
 
         #endregion
