@@ -82,6 +82,12 @@ namespace Welbetor.IA.iPCS.Platform.View.Graphic.FunctionLink.DefaultRuntimeProv
                     Execute(executionFile, action, executeNo);
                 }
             }
+
+            // No player started, so no end event will dispatch the rest of the queue.
+            if (currentPlayer == null)
+            {
+                OnCurrentMediaEnded(this, EventArgs.Empty);
+            }
         }
 
         private void GetMediaParameters(string parameter, out string fileName, out MediaAction mediaAction, out RepeatBehavior executeNo)
