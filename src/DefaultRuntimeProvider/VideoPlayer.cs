@@ -13,7 +13,7 @@ namespace Welbetor.IA.iPCS.Platform.View.Graphic.FunctionLink.DefaultRuntimeProv
 
         #endregion
 
-        #region IPlayAduio Members
+        #region IPlayMedia Members
 
 
         private string mediaFile = string.Empty;

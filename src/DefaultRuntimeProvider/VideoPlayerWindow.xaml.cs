@@ -20,7 +20,7 @@ namespace Welbetor.IA.iPCS.Platform.View.Graphic.FunctionLink.DefaultRuntimeProv
                 new FrameworkPropertyMetadata());
 
         /// <summary>
-        /// Field holder for Dependency Property <see cref="RepeatBehavior"/>.
+        /// Field holder for Dependency Property <see cref="Repeat"/>.
         /// </summary>
         public static readonly DependencyProperty RepeatProperty =
             DependencyProperty.Register("Repeat", typeof(RepeatBehavior), typeof(VideoPlayerWindow),
