@@ -89,9 +89,7 @@ namespace Welbetor.IA.iPCS.Platform.View.Graphic.FunctionLink.DefaultRuntimeProv
         {
             if (Repeat.HasCount && this.myMediaElement.Clock != null)
             {
-                int? CurrentIteration = this.myMediaElement.Clock.CurrentIteration;
-                double? CurrentProgress = this.myMediaElement.Clock.CurrentProgress;
-                if (CurrentIteration == Repeat.Count && CurrentProgress == 1
+                if (this.myMediaElement.Clock.CurrentIteration == Repeat.Count && this.myMediaElement.Clock.CurrentProgress == 1
                     && this.myMediaElement.Clock.CurrentState != ClockState.Active)
                 {
                     this.Close();
