@@ -57,10 +57,7 @@ namespace Welbetor.IA.iPCS.Platform.View.Graphic.FunctionLink.DefaultRuntimeProv
             if (repeat.HasCount)
             {
                 // Play again if iteration has not yet reached the set number of iteration.
-                if (count++ == this.repeat.Count)
-                {
-                }
-                else
+                if (count++ != this.repeat.Count)
                 {
                     Play(mediaFile);
                     return;
